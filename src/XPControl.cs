@@ -99,7 +99,7 @@ namespace AlleRix
 			
 			// save the location of the log on button and draw it
 			LoginRect = new Rectangle(transTextBox1.Location.X + transTextBox1.Width + 3, transTextBox1.Location.Y, imgLogin.Width, imgLogin.Height);
-			grphx.DrawImage(imgLogin, LoginRect, transTextBox1.Location.X + transTextBox1.Width + 3, transTextBox1.Location.Y, imgLogin.Width, imgLogin.Height, GraphicsUnit.Pixel);
+			grphx.DrawImage(imgLogin, LoginRect, 0, 0, imgLogin.Width, imgLogin.Height, GraphicsUnit.Pixel);
 
 			// Draws the Account Image
 			// the first image is the background frame, made transparent.
@@ -298,6 +298,7 @@ namespace AlleRix
 			this.transTextBox1.WordWrap = false;
 			this.transTextBox1.MouseEnter += new System.EventHandler(this.XPLogonAccount_MouseEnter);
 			this.transTextBox1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.transTextBox1_KeyDown);
+			this.transTextBox1.TextChanged += new System.EventHandler(this.transTextBox1_TextChanged);
 			this.transTextBox1.MouseLeave += new System.EventHandler(this.XPLogonAccount_MouseLeave);
 			// 
 			// XPLogonAccount
@@ -540,7 +541,8 @@ namespace AlleRix
 		textimageRight,
 		text,
 		image,
-		textimage
+		textimage,
+		accounts
 	}
 
 	
