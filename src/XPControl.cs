@@ -46,7 +46,7 @@ namespace AlleRix
 				transTextBox1.Visible = false;
 			}
 
-			// The hint tooltip set by the designer is replaced only when the account has a hint.
+			// The hint tooltip shows only when the account has a hint.
 			if (lacc.Account_HasPasswordHint == true) {
 				pwdHint.SetToolTip(this.transTextBox1, lacc.Account_PasswordHint);
 			}
@@ -82,7 +82,7 @@ namespace AlleRix
 				sf.LineAlignment = StringAlignment.Near;
 
 				// this draws the "bubbled" password
-				if (lacc.PasswordMask.ToString() == "") {
+				if (lacc.PasswordMask == '\0') {
 					grphx.DrawString(transTextBox1.Text, new Font("Times New Roman", 10.0f), new SolidBrush(Color.Black), new Rectangle(transTextBox1.Location.X + 1, transTextBox1.Location.Y + 1, transTextBox1.Width - 1, transTextBox1.Height - 1), sf);
 				} else {
 					// Create PasswordMask for Password
@@ -139,6 +139,7 @@ namespace AlleRix
 
 			e.Graphics.DrawImage(bm, new Rectangle(0,0,bm.Width, bm.Height), 0, 0, bm.Width, bm.Height, GraphicsUnit.Pixel, imgattrib);
 
+			grphx.Dispose();
 			bm.Dispose();
 
 			// The base OnPaint runs after the custom drawing so that Paint handlers draw on top of
@@ -247,6 +248,7 @@ namespace AlleRix
 				{
 					components.Dispose();
 				}
+				imgLogin.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -294,7 +296,7 @@ namespace AlleRix
 			this.transTextBox1.Size = new System.Drawing.Size(125, 17);
 			this.transTextBox1.TabIndex = 0;
 			this.transTextBox1.Text = "";
-			this.pwdHint.SetToolTip(this.transTextBox1, "asdhsgj");
+			this.pwdHint.SetToolTip(this.transTextBox1, "");
 			this.transTextBox1.WordWrap = false;
 			this.transTextBox1.MouseEnter += new System.EventHandler(this.XPLogonAccount_MouseEnter);
 			this.transTextBox1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.transTextBox1_KeyDown);

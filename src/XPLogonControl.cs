@@ -493,20 +493,26 @@ namespace AlleRix
             {
                 // The solid fill covers the parts of centRect that lie outside the ellipse and
                 // that the path gradient leaves unpainted.
+                SolidBrush scm = new SolidBrush(ColorCenterMainColor);
                 e.Graphics.FillRectangle(
-                    new SolidBrush(ColorCenterMainColor)
+                    scm
                         , centRect);
                 e.Graphics.FillRectangle(
                     pg, centRect);
+                scm.Dispose();
                 pg.Dispose();
             }
             else
             {
                 // The picture is tiled as a texture. Header and footer are painted afterwards, so
                 // they cover it.
-                e.Graphics.FillRectangle(new TextureBrush(backBitmap),
-                    this.Bounds);
+                TextureBrush tb = new TextureBrush(backBitmap);
+                e.Graphics.FillRectangle(tb,
+                    this.ClientRectangle);
+                tb.Dispose();
+                pg.Dispose();
             }
+            gp.Dispose();
             //Draws the center line.
             if (this.ShowMidLine == true)
             {
@@ -564,7 +570,10 @@ namespace AlleRix
                     // is centred vertically only.
                     sf.Trimming = StringTrimming.EllipsisWord;
                     sf.LineAlignment = StringAlignment.Center;
-                    e.Graphics.DrawString(this.headText, headTextFont, new SolidBrush(this.headTextColor), headRect, sf);
+                    SolidBrush htb = new SolidBrush(this.headTextColor);
+                    e.Graphics.DrawString(this.headText, headTextFont, htb, headRect, sf);
+                    htb.Dispose();
+                    sf.Dispose();
                 }
                 shl.Dispose();
             }
@@ -761,8 +770,10 @@ namespace AlleRix
             // ResumeLayout.
             SuspendLayout();
             #region Create the account layout for the control.
-            // This removes all children, including label1 and any panels built earlier, before new
-            // ones are added. Every call rebuilds from the accounts collection.
+            // This disposes and removes all children, including label1 and any panels built earlier,
+            // before new ones are added. Every call rebuilds from the accounts collection.
+            for (int i = Controls.Count - 1; i >= 0; i--)
+                Controls[i].Dispose();
             Controls.Clear();
             /*Description: Here we need to use the Collection to create all the Account
              * login icons in a splitted control. two lists the first is

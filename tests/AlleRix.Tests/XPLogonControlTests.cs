@@ -129,6 +129,18 @@ namespace AlleRix.Tests
             Assert.Equal(new Rectangle(0, 0, 411, 240), control.RectCenter);
             control.ShowFooter = false;
             Assert.Equal(new Rectangle(0, 0, 411, 300), control.RectCenter);
+
+            // A picture background covers the whole control wherever the control sits.
+            control.Location = new Point(50, 60);
+            control.ShowBitmapBackground = true;
+            using (var tile = new Bitmap(8, 8))
+            {
+                using (var graphics = Graphics.FromImage(tile))
+                    graphics.Clear(Color.Yellow);
+                control.BitmapBackground = tile;
+                using (var picture = Paint(control))
+                    Assert.Equal(Color.Yellow.ToArgb(), picture.GetPixel(20, 20).ToArgb());
+            }
         }
 
         [Fact]
@@ -156,8 +168,10 @@ namespace AlleRix.Tests
             LoginAccount[] accounts = { Account("A"), Account("B"), Account("C") };
             var control = Shown(640, 400, accounts);
 
+            Control column = control.Controls[0], tile = column.Controls[0];
             control.LogonControlStyle = LogonControlStyle.text;
             Assert.Empty(control.Controls);
+            Assert.True(column.IsDisposed && tile.IsDisposed);
             Assert.False(control.ShowMidLine);
 
             control.LogonControlStyle = LogonControlStyle.textLeft;
