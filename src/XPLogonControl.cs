@@ -500,7 +500,6 @@ namespace AlleRix
                 e.Graphics.FillRectangle(
                     pg, centRect);
                 scm.Dispose();
-                pg.Dispose();
             }
             else
             {
@@ -510,8 +509,8 @@ namespace AlleRix
                 e.Graphics.FillRectangle(tb,
                     this.ClientRectangle);
                 tb.Dispose();
-                pg.Dispose();
             }
+            pg.Dispose();
             gp.Dispose();
             //Draws the center line.
             if (this.ShowMidLine == true)
