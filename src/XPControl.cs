@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
 using System.ComponentModel.Design;
 
 
@@ -130,7 +129,7 @@ namespace AlleRix
 			ImageAttributes imgattrib = new ImageAttributes();
 			// The alpha row scales every pixel's alpha by currTrans/255, so the resting value 50
 			// draws at about 0.20 opacity and the hovered value 225 at about 0.88.
-			ColorMatrix colmat = new ColorMatrix(new float[][] {new float[] {1,0,0,0,0},new float[] {0,1,0,0,0},new float[] {0,0,1,0,0},new float[] {0,0,0,((float)currTrans)/255.0f,0}, new float[] {0,0,0,0,1}});
+			ColorMatrix colmat = new ColorMatrix(new float[][] {new float[] {1,0,0,0,0},new float[] {0,1,0,0,0},new float[] {0,0,1,0,0},new float[] {0,0,0,currTrans/255.0f,0}, new float[] {0,0,0,0,1}});
 			imgattrib.SetColorMatrix(colmat);
 
 			// The background colour of the offscreen bitmap is keyed out, so only drawn content is

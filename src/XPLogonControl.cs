@@ -30,7 +30,7 @@ namespace AlleRix
         /// </summary>
         #region member variables
         //Used to paint the background of the control
-        Font logonText = new Font("Microsoft Sans", 25);
+        Font logonText = new Font("Microsoft Sans Serif", 25);
         Color logonTextForeColor = Color.White;
         Font headTextFont = new Font("Times New Roman", 18f);
         Color headTextColor = Color.White;
@@ -482,9 +482,9 @@ namespace AlleRix
             // diameter is 342 and the radius 171, so the ellipse starts at -171, 40-171 when the
             // header is shown.
             gp.AddEllipse(new Rectangle(
-                centRect.X - (int)(((double)Width / 1.2) / 2),
-                centRect.Y - (int)(((double)Width / 1.2) / 2),
-                (int)((double)Width / 1.2), (int)((double)Width / 1.2)));
+                centRect.X - (int)(Width / 1.2 / 2),
+                centRect.Y - (int)(Width / 1.2 / 2),
+                (int)(Width / 1.2), (int)(Width / 1.2)));
             PathGradientBrush pg = new PathGradientBrush(gp);
             pg.SurroundColors = new Color[] { ColorCenterMainColor };
             pg.CenterColor = ColorCenterEmphasisColor;
