@@ -116,13 +116,13 @@ namespace AlleRix
 
 				// The account picture is scaled 8 px smaller than the frame and drawn 4 px in, so
 				// a 4 px border of the frame shows on every side.
-				Bitmap back = new Bitmap(frontimg, new Size(backimg.Width - 8, backimg.Height - 8));
-				back.MakeTransparent();
-				grphx.DrawImage(back, new Point(accloc.X+4, accloc.Y+4));
+				Bitmap scaledimg = new Bitmap(frontimg, new Size(backimg.Width - 8, backimg.Height - 8));
+				scaledimg.MakeTransparent();
+				grphx.DrawImage(scaledimg, new Point(accloc.X+4, accloc.Y+4));
 
 				backimg.Dispose();
 				frontimg.Dispose();
-				back.Dispose();
+				scaledimg.Dispose();
 			}
 
 			// this is the transparency matrix that scales the alpha by the current transparency

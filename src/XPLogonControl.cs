@@ -30,7 +30,7 @@ namespace AlleRix
         /// </summary>
         #region member variables
         //Used to paint the background of the control
-        Font logonText = new Font("Microsoft Sans Serif", 25);
+        Font logonTextFont = new Font("Microsoft Sans Serif", 25);
         Color logonTextForeColor = Color.White;
         Font headTextFont = new Font("Times New Roman", 18f);
         Color headTextColor = Color.White;
@@ -134,11 +134,11 @@ namespace AlleRix
         {
             get
             {
-                return logonText;
+                return logonTextFont;
             }
             set
             {
-                logonText = value;
+                logonTextFont = value;
                 Invalidate();
             }
         }
@@ -474,7 +474,7 @@ namespace AlleRix
             // The rectangles are recomputed on every paint so the drawing follows the current size
             // and header and footer settings.
             ComputeRects();
-            System.Drawing.SolidBrush sob = new SolidBrush(this.headerColor), sbb = new SolidBrush(this.footerColor);
+            SolidBrush headerBrush = new SolidBrush(this.headerColor), footerBrush = new SolidBrush(this.footerColor);
             /*Used to create a smoother image by center main color is background and addative color is brighter background.*/
             GraphicsPath gp = new GraphicsPath();
             // The ellipse is centred on the top-left corner of the centre area, with a diameter of
@@ -493,22 +493,22 @@ namespace AlleRix
             {
                 // The solid fill covers the parts of centRect that lie outside the ellipse and
                 // that the path gradient leaves unpainted.
-                SolidBrush scm = new SolidBrush(ColorCenterMainColor);
+                SolidBrush centerBrush = new SolidBrush(ColorCenterMainColor);
                 e.Graphics.FillRectangle(
-                    scm
+                    centerBrush
                         , centRect);
                 e.Graphics.FillRectangle(
                     pg, centRect);
-                scm.Dispose();
+                centerBrush.Dispose();
             }
             else
             {
                 // The picture is tiled as a texture. Header and footer are painted afterwards, so
                 // they cover it.
-                TextureBrush tb = new TextureBrush(backBitmap);
-                e.Graphics.FillRectangle(tb,
+                TextureBrush backBrush = new TextureBrush(backBitmap);
+                e.Graphics.FillRectangle(backBrush,
                     this.ClientRectangle);
-                tb.Dispose();
+                backBrush.Dispose();
             }
             pg.Dispose();
             gp.Dispose();
@@ -518,7 +518,7 @@ namespace AlleRix
                 // The mid line is one pixel wide, just left of the horizontal centre, and spans
                 // only the centre area.
                 Rectangle rect = new Rectangle(Width / 2 - 1, centRect.Y, 1, centRect.Height);
-                System.Drawing.Drawing2D.LinearGradientBrush g =
+                System.Drawing.Drawing2D.LinearGradientBrush midLineBrush =
                    new System.Drawing.Drawing2D.LinearGradientBrush(rect, midLineColor1,
                             midLineColor2, LinearGradientMode.Vertical);
                 //InterpolationColors are a banded gradient blend with this many elements. manual color spray
@@ -533,19 +533,19 @@ namespace AlleRix
                 float[] positions = new float[] {0f, .5f, 1f};
                 bl.Colors = cols;
                 bl.Positions = positions;
-                g.InterpolationColors = bl;
-                e.Graphics.FillRectangle(g, rect);
-                g.Dispose();
+                midLineBrush.InterpolationColors = bl;
+                e.Graphics.FillRectangle(midLineBrush, rect);
+                midLineBrush.Dispose();
             }
             //Do we paint the header image?
             if (this.showHeader)
             {
-                e.Graphics.FillRectangle(sob,
+                e.Graphics.FillRectangle(headerBrush,
                     headRect);
                 // This two-pixel strip straddles the header/centre boundary: one row in the header
                 // and one in the centre. It is stored so RectHeadLine can report it.
                 rectHeadLine = new Rectangle(this.centRect.X, this.centRect.Y - 1, this.centRect.Width, 2);
-                System.Drawing.Drawing2D.LinearGradientBrush shl =
+                System.Drawing.Drawing2D.LinearGradientBrush headLineBrush =
                     new System.Drawing.Drawing2D.LinearGradientBrush(rectHeadLine, headerColor,
                         headerColor, LinearGradientMode.Horizontal);
                 //InterpolationColors are a banded gradient blend with this many elements. manual color spray
@@ -558,8 +558,8 @@ namespace AlleRix
                 float[] positionsm = new float[] {0f, .5f, 1f};
                 blm.Colors = colsm;
                 blm.Positions = positionsm;
-                shl.InterpolationColors = blm;
-                e.Graphics.FillRectangle(shl, 
+                headLineBrush.InterpolationColors = blm;
+                e.Graphics.FillRectangle(headLineBrush, 
                     rectHeadLine);
                 //Do we paint the header text?
                 if (this.headText != "")
@@ -569,24 +569,24 @@ namespace AlleRix
                     // is centred vertically only.
                     sf.Trimming = StringTrimming.EllipsisWord;
                     sf.LineAlignment = StringAlignment.Center;
-                    SolidBrush htb = new SolidBrush(this.headTextColor);
-                    e.Graphics.DrawString(this.headText, headTextFont, htb, headRect, sf);
-                    htb.Dispose();
+                    SolidBrush headTextBrush = new SolidBrush(this.headTextColor);
+                    e.Graphics.DrawString(this.headText, headTextFont, headTextBrush, headRect, sf);
+                    headTextBrush.Dispose();
                     sf.Dispose();
                 }
-                shl.Dispose();
+                headLineBrush.Dispose();
             }
             //Do we paint the footer image
             if (this.ShowFooter)
             {
-                e.Graphics.FillRectangle(sbb, 
+                e.Graphics.FillRectangle(footerBrush, 
                     footRect);
                 // The footer line takes the last two rows of the centre area, just above the
                 // footer.
                 rectFootLine = new Rectangle(this.centRect.X, 
                     this.centRect.Y + this.centRect.Height - 2, 
                     this.centRect.Width, 2);
-                System.Drawing.Drawing2D.LinearGradientBrush flh =
+                System.Drawing.Drawing2D.LinearGradientBrush footLineBrush =
                     new System.Drawing.Drawing2D.LinearGradientBrush(rectFootLine, footerColor,
                         footerColor, LinearGradientMode.Horizontal);
                 ColorBlend blm = new ColorBlend();
@@ -598,10 +598,10 @@ namespace AlleRix
                 float[] positionsm = new float[] {0f, .5f, 1f};
                 blm.Colors = colsm;
                 blm.Positions = positionsm;
-                flh.InterpolationColors = blm;
-                e.Graphics.FillRectangle(flh, 
+                footLineBrush.InterpolationColors = blm;
+                e.Graphics.FillRectangle(footLineBrush, 
                     rectFootLine);
-                flh.Dispose();
+                footLineBrush.Dispose();
             }
 
             #region Draw Center Image
@@ -645,32 +645,32 @@ namespace AlleRix
                 //LogonControlStyle.text
                 Point txtpoint = new Point();
                 //center text horizontal, vertical
-                txtpoint.X = Width / 2 - (int)e.Graphics.MeasureString(ControlText, logonText).Width / 2;
+                txtpoint.X = Width / 2 - (int)e.Graphics.MeasureString(ControlText, logonTextFont).Width / 2;
                 // The vertical centre uses the full control Height, not centRect.
-                txtpoint.Y = Height / 2 - (int)e.Graphics.MeasureString(ControlText, logonText).Height / 2;
+                txtpoint.Y = Height / 2 - (int)e.Graphics.MeasureString(ControlText, logonTextFont).Height / 2;
 
                 // The gray copy is drawn first, one pixel right and down, so the coloured text
                 // lands on top as a drop shadow.
-                e.Graphics.DrawString(ControlText, logonText,
+                e.Graphics.DrawString(ControlText, logonTextFont,
                     new SolidBrush(System.Drawing.Color.Gray),
                     new Point(txtpoint.X + 1, txtpoint.Y + 1));
-                e.Graphics.DrawString(ControlText, logonText,
+                e.Graphics.DrawString(ControlText, logonTextFont,
                     new SolidBrush(ControlTextForeColor), txtpoint);
             }
             else if (LogonControlStyle == LogonControlStyle.textimage)
             {
                 //LogonControlStyle.textimage
                 Point txtpoint = new Point();
-                txtpoint.X = Width / 2 - (int)e.Graphics.MeasureString(ControlText, logonText).Width / 2;
+                txtpoint.X = Width / 2 - (int)e.Graphics.MeasureString(ControlText, logonTextFont).Width / 2;
                 // When there is an image, the text moves down by half its height. The image then
                 // moves up by one text line height, so the two stack.
-                txtpoint.Y = Height / 2 - (int)e.Graphics.MeasureString(ControlText, logonText).Height / 2 +
+                txtpoint.Y = Height / 2 - (int)e.Graphics.MeasureString(ControlText, logonTextFont).Height / 2 +
                     (this.controlImage != null ? this.controlImage.Size.Height / 2 : 0);
 
-                e.Graphics.DrawString(ControlText, logonText,
+                e.Graphics.DrawString(ControlText, logonTextFont,
                     new SolidBrush(System.Drawing.Color.Gray),
                     new Point(txtpoint.X + 1, txtpoint.Y + 1));
-                e.Graphics.DrawString(ControlText, logonText,
+                e.Graphics.DrawString(ControlText, logonTextFont,
                     new SolidBrush(ControlTextForeColor), txtpoint);
                 if (controlImage != null)
                 {
@@ -679,7 +679,7 @@ namespace AlleRix
                     e.Graphics.DrawImage(controlImage,
                         new Point(Width / 2 - controlImage.Size.Width / 2,
                             centRect.Y + 10 + centRect.Height / 2 - controlImage.Size.Height / 2 -
-                            (int)e.Graphics.MeasureString(ControlText, logonText).Height));
+                            (int)e.Graphics.MeasureString(ControlText, logonTextFont).Height));
                 }
             }
             else if (LogonControlStyle == LogonControlStyle.textimageLeft)
@@ -688,21 +688,21 @@ namespace AlleRix
                 Point txtpoint = new Point();
                 // This is the same stacking as textimage, but centred on the right half so the
                 // account panel fits on the left.
-                txtpoint.X = Width / 2 + Width / 2 / 2 - (int)e.Graphics.MeasureString(ControlText, logonText).Width / 2;
-                txtpoint.Y = Height / 2 - (int)e.Graphics.MeasureString(ControlText, logonText).Height / 2 +
+                txtpoint.X = Width / 2 + Width / 2 / 2 - (int)e.Graphics.MeasureString(ControlText, logonTextFont).Width / 2;
+                txtpoint.Y = Height / 2 - (int)e.Graphics.MeasureString(ControlText, logonTextFont).Height / 2 +
                     (this.controlImage != null ? this.controlImage.Size.Height / 2 : 0);
 
-                e.Graphics.DrawString(ControlText, logonText,
+                e.Graphics.DrawString(ControlText, logonTextFont,
                     new SolidBrush(System.Drawing.Color.Gray),
                     new Point(txtpoint.X + 1, txtpoint.Y + 1));
-                e.Graphics.DrawString(ControlText, logonText,
+                e.Graphics.DrawString(ControlText, logonTextFont,
                     new SolidBrush(ControlTextForeColor), txtpoint);
                 if (controlImage != null)
                 {
                     e.Graphics.DrawImage(controlImage,
                         new Point(Width / 2 + Width / 2 / 2 - controlImage.Size.Width / 2,
                             centRect.Y + 10 + centRect.Height / 2 - controlImage.Size.Height / 2 -
-                            (int)e.Graphics.MeasureString(ControlText, logonText).Height));
+                            (int)e.Graphics.MeasureString(ControlText, logonTextFont).Height));
                 }
             }
             else if (LogonControlStyle == LogonControlStyle.textimageRight)
@@ -711,21 +711,21 @@ namespace AlleRix
                 Point txtpoint = new Point();
                 // This is the same stacking as textimage, but centred on the left half so the
                 // account panel fits on the right.
-                txtpoint.X = Width / 2 / 2 - (int)e.Graphics.MeasureString(ControlText, logonText).Width / 2;
-                txtpoint.Y = Height / 2 - (int)e.Graphics.MeasureString(ControlText, logonText).Height / 2 +
+                txtpoint.X = Width / 2 / 2 - (int)e.Graphics.MeasureString(ControlText, logonTextFont).Width / 2;
+                txtpoint.Y = Height / 2 - (int)e.Graphics.MeasureString(ControlText, logonTextFont).Height / 2 +
                     (this.controlImage != null ? this.controlImage.Size.Height / 2 : 0);
 
-                e.Graphics.DrawString(ControlText, logonText,
+                e.Graphics.DrawString(ControlText, logonTextFont,
                     new SolidBrush(System.Drawing.Color.Gray),
                     new Point(txtpoint.X + 1, txtpoint.Y + 1));
-                e.Graphics.DrawString(ControlText, logonText,
+                e.Graphics.DrawString(ControlText, logonTextFont,
                     new SolidBrush(ControlTextForeColor), txtpoint);
                 if (controlImage != null)
                 {
                     e.Graphics.DrawImage(controlImage,
                         new Point(Width / 2 / 2 - controlImage.Size.Width / 2,
                             centRect.Y + 10 + centRect.Height / 2 - controlImage.Size.Height / 2 -
-                            (int)e.Graphics.MeasureString(ControlText, logonText).Height));
+                            (int)e.Graphics.MeasureString(ControlText, logonTextFont).Height));
                 }
             }
             else if (LogonControlStyle == LogonControlStyle.textLeft)
@@ -733,13 +733,13 @@ namespace AlleRix
                 //LogonControlStyle.textleft
                 Point txtpoint = new Point();
                 // The text is centred on the right half, and the account panel takes the left.
-                txtpoint.X = Width / 2 + Width / 2 / 2 - (int)e.Graphics.MeasureString(ControlText, logonText).Width / 2;
-                txtpoint.Y = Height / 2 - (int)e.Graphics.MeasureString(ControlText, logonText).Height / 2;
+                txtpoint.X = Width / 2 + Width / 2 / 2 - (int)e.Graphics.MeasureString(ControlText, logonTextFont).Width / 2;
+                txtpoint.Y = Height / 2 - (int)e.Graphics.MeasureString(ControlText, logonTextFont).Height / 2;
 
-                e.Graphics.DrawString(ControlText, logonText,
+                e.Graphics.DrawString(ControlText, logonTextFont,
                     new SolidBrush(System.Drawing.Color.Gray),
                     new Point(txtpoint.X + 1, txtpoint.Y + 1));
-                e.Graphics.DrawString(ControlText, logonText,
+                e.Graphics.DrawString(ControlText, logonTextFont,
                     new SolidBrush(ControlTextForeColor), txtpoint);
             }
             else if (LogonControlStyle == LogonControlStyle.textRight)
@@ -747,20 +747,20 @@ namespace AlleRix
                 //LogonControlStyle.textright
                 Point txtpoint = new Point();
                 // The text is centred on the left half, and the account panel takes the right.
-                txtpoint.X = Width / 2 / 2 - (int)e.Graphics.MeasureString(ControlText, logonText).Width / 2;
-                txtpoint.Y = Height / 2 - (int)e.Graphics.MeasureString(ControlText, logonText).Height / 2;
+                txtpoint.X = Width / 2 / 2 - (int)e.Graphics.MeasureString(ControlText, logonTextFont).Width / 2;
+                txtpoint.Y = Height / 2 - (int)e.Graphics.MeasureString(ControlText, logonTextFont).Height / 2;
 
-                e.Graphics.DrawString(ControlText, logonText,
+                e.Graphics.DrawString(ControlText, logonTextFont,
                     new SolidBrush(System.Drawing.Color.Gray),
                     new Point(txtpoint.X + 1, txtpoint.Y + 1));
-                e.Graphics.DrawString(ControlText, logonText,
+                e.Graphics.DrawString(ControlText, logonTextFont,
                     new SolidBrush(ControlTextForeColor), txtpoint);
             }
             #endregion
             // The solid header and footer brushes are created unconditionally at the start, so
             // they are released here whatever was drawn.
-            sob.Dispose();
-            sbb.Dispose();
+            headerBrush.Dispose();
+            footerBrush.Dispose();
         }
         //Rebuilds the account panels for the current layout.
         private void LoadAccountUI()
